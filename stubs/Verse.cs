@@ -117,7 +117,7 @@ public static class PawnGenerator
     {
         kindDef = kindDef,
         Faction = faction,
-            ageTracker = (30 * 3600000L, 30 * 3600000L),
+        ageTracker = (30 * 3600000L, 30 * 3600000L),
         story = { Childhood = "Farm child", Adulthood = "Soldier", traits = { allTraits = { "Tough" } } },
         skills = { skills = { new SkillRecord { Level = 8, xpSinceLastLevel = 300f, passion = Passion.Major } } },
         health = { hediffSet = { hediffs = { new Hediff(), new Hediff_Implant() } } },
