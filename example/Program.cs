@@ -10,13 +10,13 @@ Console.WriteLine($"patient at {cell}\n{Game.Describe(Game.Birth(new Map { Size 
 
 public static class Game
 {
-    // Finishes on a patient at the cell the surgery that the mod folder's Defs/ and Assemblies/ hold.
+    // Runs the surgery from the mod's Defs/ and Assemblies/ on a patient at the cell.
     public static Pawn Birth(Map map, IntVec3 cell)
     {
-        var patient = PawnGenerator.GeneratePawn("Colonist", Faction.OfPlayer);
+        var patient = PawnGenerator.GeneratePawn(new PawnGenerationRequest("Colonist", Faction.OfPlayer));
+        patient.genes.SetXenotype("Highlander");
         patient.genes.AddGene("Hair_Grey", true);
         patient.genes.AddGene("Eyes_Blue", false);
-        patient.genes.SetXenotype("Highlander");
         GenSpawn.Spawn(patient, cell, map);
         string mod = AppContext.BaseDirectory + "../../../../";
         string worker = XDocument.Load(mod + "Defs/Recipes_Birth.xml").Descendants("workerClass").Single().Value;

@@ -38,12 +38,18 @@ namespace KidsLove
         private Pawn GenerateBaby(Pawn parent)
         {
             // Tạo Pawn mới
-            Pawn baby = PawnGenerator.GeneratePawn(parent.kindDef, Faction.OfPlayer);
+            Pawn baby = PawnGenerator.GeneratePawn(new PawnGenerationRequest(parent.kindDef, Faction.OfPlayer,
+                fixedGender: Rand.Bool ? Gender.Male : Gender.Female));
 
             // Genes are copied only when Biotech is active and both pawns have gene trackers;
             // otherwise the baby keeps its generated genes.
             if (ModsConfig.BiotechActive && parent.genes != null && baby.genes != null)
             {
+                if (parent.genes.Xenotype != null)
+                {
+                    // Set first, as setting it replaces the genes, and only if the parent has one.
+                    baby.genes.SetXenotype(parent.genes.Xenotype);
+                }
                 // Both lists are cleared first so the baby's generated genes don't mix with the
                 // parent's. AddGene's second argument is true for xenogenes and false for
                 // endogenes, so each gene keeps its category.
@@ -53,12 +59,6 @@ namespace KidsLove
                     baby.genes.AddGene(gene.def, true);
                 foreach (var gene in parent.genes.Endogenes)
                     baby.genes.AddGene(gene.def, false);
-                if (parent.genes.Xenotype != null)
-                {
-                    // The xenotype is set after the genes are copied, and only when the parent has
-                    // one.
-                    baby.genes.SetXenotype(parent.genes.Xenotype);
-                }
             }
 
 
@@ -84,7 +84,8 @@ namespace KidsLove
             }
 
             // Xóa hediff (hediffs)
-            baby.health.hediffSet.hediffs.Clear();
+            foreach (var hediff in baby.health.hediffSet.hediffs.ToList())
+                baby.health.RemoveHediff(hediff);
 
             // Xóa apparel
             if (baby.apparel != null)
@@ -131,9 +132,6 @@ namespace KidsLove
             var implants = baby.health.hediffSet.hediffs.Where(h => h is Hediff_Implant).ToList();
             foreach (var implant in implants)
                 baby.health.RemoveHediff(implant);
-
-            // Thiết lập giới tính ngẫu nhiên
-            baby.gender = Rand.Bool ? Gender.Male : Gender.Female;
 
             // Thiết lập quan hệ cha mẹ
             baby.relations.AddDirectRelation(PawnRelationDefOf.Parent, parent);

@@ -10,6 +10,5 @@ public static class PawnRelationDefOf { public const string Parent = "Parent"; }
 
 public class Recipe_Surgery
 {
-    // The game's own surgery handling is not rebuilt.
     public virtual void ApplyOnPawn(Pawn pawn, BodyPartRecord part, Pawn billDoer, List<Thing> ingredients, Bill bill) { }
 }

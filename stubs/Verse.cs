@@ -1,5 +1,4 @@
-// Stand-in for the game's Assembly-CSharp, which no registry serves: just the members that
-// src/Recipe_Birth.cs calls. A real build references the game's own.
+// Stand-in for the game's Assembly-CSharp: just the members that src/Recipe_Birth.cs calls.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -18,7 +17,6 @@ public class Gene { public string def; }
 public class SkillRecord { public int Level; public float xpSinceLastLevel; public Passion passion; }
 public class Map { public IntVec3 Size; public ThingGrid thingGrid = new(); }
 
-// Set as the player's mod list would.
 public static class ModsConfig { public static bool BiotechActive; }
 
 public static class Rand
@@ -34,7 +32,7 @@ public record struct IntVec3(int x, int z)
     public bool IsValid => x != -1000;
     public static IntVec3 operator +(IntVec3 a, IntVec3 b) => new(a.x + b.x, a.z + b.z);
     public bool InBounds(Map map) => x >= 0 && z >= 0 && x < map.Size.x && z < map.Size.z;
-    public bool Standable(Map map) => InBounds(map) && map.thingGrid.ThingsListAt(this).All(t => t.def.passability == Traversability.Standable);
+    public bool Standable(Map map) => map.thingGrid.ThingsListAt(this).All(t => t.def.passability == Traversability.Standable);
     public override string ToString() => $"({x}, {z})";
 }
 
@@ -93,7 +91,7 @@ public class GeneTracker
     public List<Gene> Xenogenes = new(), Endogenes = new();
     public string Xenotype;
     public void AddGene(string def, bool xenogene) => (xenogene ? Xenogenes : Endogenes).Add(new Gene { def = def });
-    public void SetXenotype(string xenotype) => Xenotype = xenotype;
+    public void SetXenotype(string xenotype) { Xenotype = xenotype; Xenogenes.Clear(); }
 }
 public class StoryTracker { public string Childhood, Adulthood; public TraitSet traits = new(); }
 public class TraitSet { public List<string> allTraits = new(); }
@@ -110,13 +108,16 @@ public class RelationsTracker
     public void AddDirectRelation(string def, Pawn otherPawn) => DirectRelations.Add((def, otherPawn));
 }
 
+public record struct PawnGenerationRequest(string kind, Faction faction, Gender? fixedGender = null);
+
 public static class PawnGenerator
 {
-    // A grown pawn, with all that a generated one carries.
-    public static Pawn GeneratePawn(string kindDef, Faction faction) => new()
+    // A grown pawn.
+    public static Pawn GeneratePawn(PawnGenerationRequest request) => new()
     {
-        kindDef = kindDef,
-        Faction = faction,
+        kindDef = request.kind,
+        Faction = request.faction,
+        gender = request.fixedGender ?? (Rand.Bool ? Gender.Male : Gender.Female),
         ageTracker = (30 * 3600000L, 30 * 3600000L),
         story = { Childhood = "Farm child", Adulthood = "Soldier", traits = { allTraits = { "Tough" } } },
         skills = { skills = { new SkillRecord { Level = 8, xpSinceLastLevel = 300f, passion = Passion.Major } } },
