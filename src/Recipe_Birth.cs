@@ -101,7 +101,7 @@ namespace KidsLove
                 }
             }
 
-            // **Xóa và hủy các vật phẩm trong inventory**
+            // Xóa và hủy các vật phẩm trong inventory
             var inventoryItems = baby.inventory.innerContainer.ToList();
             foreach (var item in inventoryItems)
             {
@@ -109,7 +109,7 @@ namespace KidsLove
             }
 
 
-            // **Xóa toàn bộ nội dung bên trong inventory**
+            // Xóa toàn bộ nội dung bên trong inventory
             baby.inventory.innerContainer.Clear();
 
             // Xóa abilities nếu có
